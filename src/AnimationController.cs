@@ -36,9 +36,9 @@ public class AnimationController : MonoBehaviour
             // Scale shrinks from 2 toward 1 over the animation length, e.g. length 10 gives 2,
             // 1.9, ... 1.1.
             transform.localScale = (2 - i / length) * Vector3.one;
-            // In overwrite mode the loop index follows the shared counter, so a reset to 0
-            // restarts the scale at about 2.
-            i = 1 + (overwrite ? animationProgress[animationTrigger] : i);
+            // In overwrite mode the loop index follows the shared counter, advanced once a frame,
+            // so a reset to 0 restarts the scale at about 2.
+            i = 1 + (overwrite ? animationProgress[animationTrigger]++ : i);
             yield return waitForFixedUpdate;
         }
         if(overwrite) animationProgress.Remove(animationTrigger);

@@ -13,6 +13,7 @@ public class Plug : MonoBehaviour
     private void Awake()
     {
         Library.plug = this;
+        DontDestroyOnLoad(gameObject);
         string appId = "YOUR_ADMOB_APP_ID";
         adUnitId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
         rewardId = "YOUR_REWARDED_AD_UNIT_ID";

@@ -1,0 +1,5 @@
+public enum GridType
+{
+    Terrain,
+    Soil
+}

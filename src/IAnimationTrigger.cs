@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IAnimationTrigger
+{
+    Transform GetAnimatedTransform();
+    int GetAnimationLength();
+}

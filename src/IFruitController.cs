@@ -1,0 +1,4 @@
+public interface IFruitController
+{
+    void EatFruit();
+}

@@ -1,0 +1,9 @@
+using UnityEngine.SceneManagement;
+
+public static class Scene
+{
+    public static void Load(SceneName name)
+    {
+        SceneManager.LoadScene(name.ToString());
+    }
+}

@@ -1,0 +1,7 @@
+public enum SceneName
+{
+    Menu,
+    BodyShapeEditor,
+    CreatureEditor,
+    Game
+}
