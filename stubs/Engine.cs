@@ -51,8 +51,9 @@ public static class Engine
         for (List<MonoBehaviour> fresh; (fresh = Live<MonoBehaviour>().Where(b => !b.started).ToList()).Count > 0;)
             foreach (var b in fresh.Where(b => Ok(b) && !b.started))
             {
-                if (!b.awoken) Call(b, "Awake");
+                bool wake = !b.awoken;
                 b.awoken = b.started = true;
+                if (wake) Call(b, "Awake");
                 Call(b, "Start");
             }
         if (Time.timeScale > 0)

@@ -12,8 +12,7 @@ public class Object
     static int count;
     internal readonly int id = ++count;
     internal bool destroyed;
-    string objectName;
-    public virtual string name { get => objectName; set => objectName = value; }
+    public virtual string name { get; set; }
 
     public static implicit operator bool(Object o) => o is not null && !o.destroyed;
     public override string ToString() => name + " (" + GetType().FullName + ")";
@@ -140,15 +139,7 @@ public class Component : Object
     public Transform transform => gameObject.transform;
     public override string name { get => gameObject.name; set => gameObject.name = value; }
     public T GetComponent<T>() => gameObject.GetComponent<T>();
-    public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
     public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
-    public T GetComponentInParent<T>()
-    {
-        for (var t = transform; t; t = t.parent)
-            if (t.GetComponent<T>() is T c)
-                return c;
-        return default;
-    }
 }
 
 public class MonoBehaviour : Component

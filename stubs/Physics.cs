@@ -31,7 +31,7 @@ public class SphereCollider : Component
 
 public static class Physics2D
 {
-    internal static HashSet<(CircleCollider2D, CircleCollider2D)> touching = new HashSet<(CircleCollider2D, CircleCollider2D)>();
+    internal static HashSet<(CircleCollider2D, CircleCollider2D)> touching = new();
 
     public static Collider2D OverlapPoint(Vector2 point) => Engine.Live<CircleCollider2D>().FirstOrDefault(c => c.Contains(point, 1e-6f));
 
@@ -39,7 +39,7 @@ public static class Physics2D
     internal static void Step()
     {
         var all = Engine.Live<CircleCollider2D>();
-        var now = new HashSet<(CircleCollider2D, CircleCollider2D)>();
+        HashSet<(CircleCollider2D, CircleCollider2D)> now = new();
         for (int i = 0; i < all.Count; i++)
             for (int j = i + 1; j < all.Count; j++)
             {

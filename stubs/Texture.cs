@@ -70,12 +70,13 @@ public class Texture2D : Object
             (w, h) = (ReadInt32BigEndian(data.AsSpan(at + 8)), ReadInt32BigEndian(data.AsSpan(at + 12)));
             if (data[at + 16] != 8 || data[at + 17] != 6) return false;
         }
+        if (w == 0) return false;
         var raw = new MemoryStream();
         idat.Position = 0;
         using (var z = new ZLibStream(idat, CompressionMode.Decompress)) z.CopyTo(raw);
         byte[] r = raw.ToArray();
         int stride = w * 4;
-        if (w == 0 || r.Length < (stride + 1) * h) return false;
+        if (r.Length < (stride + 1) * h) return false;
         (width, height, pixels) = (w, h, new Color32[w * h]);
         byte[] line = new byte[stride], previous = new byte[stride];
         for (int y = 0; y < h; y++)
