@@ -67,7 +67,7 @@ static class Program
                 break;
             case "where":
                 foreach (GameObject o in Engine.Objects.Where(o => o.name == a[1] && Active(o)))
-                    WriteLine($"{a[1]} {o.transform.position.x:0.##} {o.transform.position.y:0.##}");
+                    WriteLine($"{a[1]} {o.transform.position.x:0.##} {o.transform.position.y:0.##} scale {o.transform.localScale.x:0.##}");
                 break;
             case "scene": SceneManager.LoadScene(a[1]); break;
             case "offline": Application.internetReachability = NetworkReachability.NotReachable; break;

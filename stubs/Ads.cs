@@ -28,6 +28,7 @@ public class InterstitialAd
     {
         if (!loaded) return;
         loaded = false;
+        Console.WriteLine("Interstitial ad shown");
         OnAdOpening?.Invoke(this, EventArgs.Empty);
         OnAdClosed?.Invoke(this, EventArgs.Empty);
     }
@@ -47,6 +48,7 @@ public class RewardBasedVideoAd
     {
         if (!loaded) return;
         loaded = false;
+        Console.WriteLine("Rewarded video shown");
         OnAdOpening?.Invoke(this, EventArgs.Empty);
         OnAdRewarded?.Invoke(this, EventArgs.Empty);
         OnAdClosed?.Invoke(this, EventArgs.Empty);
