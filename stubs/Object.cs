@@ -147,6 +147,8 @@ public class MonoBehaviour : Component
     internal bool awoken, started;
     public void StartCoroutine(IEnumerator routine)
     {
+        // As in Unity, a destroyed or inactive behaviour starts none.
+        if (!Engine.Ok(this)) return;
         var r = new Engine.Routine { owner = this };
         r.stack.Push(routine);
         Engine.Step(r);

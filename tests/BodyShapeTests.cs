@@ -39,8 +39,11 @@ public class BodyShapeTests
         Assert.Equal(1, Progress.foodType);
 
         SceneManager.LoadScene("Game");
-        Assert.Equal(1.5f, Library.player.skeleton[2].localScale.x);
-        Assert.False(Library.player.meatEater);
-        Assert.False(Library.player.untouchable);
+        Player player = Library.player;
+        Assert.Equal(1.5f, player.skeleton[2].localScale.x);
+        player.meatEater = player.untouchable = true;
+        CreatureLoader.Fill(player, true);
+        Assert.False(player.meatEater);
+        Assert.False(player.untouchable);
     }
 }

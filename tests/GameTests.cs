@@ -96,7 +96,12 @@ public class GameTests
         Library.player.rigidbody.position += new Vector2(5, 0);
         Play.Frames(2);
         Library.player.rigidbody.position = fruits[0].transform.position;
+        Enemy hunter = Object.Instantiate(Library.player.creatureController.meatEnemies[3]).GetComponent<Enemy>();
+        hunter.Begin(fruits[0].transform.position + new Vector3(10, 0));
+        CreatureController.meatEaters.Add(hunter);
+        hunter.target = Library.player.carrion;
         Play.Frames(2);
+        Assert.Null(hunter.target);
         // The slot it frees is taken again at once.
         Assert.False(fruits[0]);
         Assert.Contains(Engine.Objects, o => o.GetComponent<Fruit>() != null && !fruits.Contains(o.GetComponent<Fruit>()));
@@ -148,9 +153,10 @@ public class GameTests
         hunter.target = null;
         Play.Frames(1);
         Assert.Equal(Library.player.carrion, hunter.target);
-        hunter.rigidbody.position = Library.player.rigidbody.position + new Vector2(3, 0);
-        Play.Frames(20);
+        hunter.rigidbody.position = Library.player.rigidbody.position + new Vector2(2.5f, 0);
+        Play.Frames(10);
         Assert.Equal(60, Library.player.health);
+        Assert.Contains(Engine.Objects, o => o.name == "EnemySound(Clone)");
     }
 
     [Fact]
