@@ -35,7 +35,8 @@ public static class Physics2D
 
     public static Collider2D OverlapPoint(Vector2 point) => Engine.Live<CircleCollider2D>().FirstOrDefault(c => c.Contains(point, 1e-6f));
 
-    // A trigger overlap between two creatures (objects of different roots) begins or ends.
+    // A trigger overlap between two creatures (objects of different roots) begins or ends; as in
+    // Unity, only where one of the two has a Rigidbody2D.
     internal static void Step()
     {
         var all = Engine.Live<CircleCollider2D>();
@@ -44,7 +45,8 @@ public static class Physics2D
             for (int j = i + 1; j < all.Count; j++)
             {
                 CircleCollider2D a = all[i], b = all[j];
-                if ((a.isTrigger || b.isTrigger) && a.transform.Root != b.transform.Root && a.Contains(b.transform.position, b.radius))
+                if ((a.isTrigger || b.isTrigger) && (a.GetComponent<Rigidbody2D>() || b.GetComponent<Rigidbody2D>())
+                    && a.transform.Root != b.transform.Root && a.Contains(b.transform.position, b.radius))
                     now.Add(a.id < b.id ? (a, b) : (b, a));
             }
         var old = touching;

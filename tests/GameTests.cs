@@ -87,6 +87,12 @@ public class GameTests
         Fruit[] fruits = Engine.Objects.Select(o => o.GetComponent<Fruit>()).Where(f => f != null).ToArray();
         Assert.Equal(3, fruits.Length);
         Assert.All(fruits, f => Assert.True(Map.IsEmpty(f.transform.position, GridType.Soil)));
+        // One the player walks away from stays, its slot still taken.
+        fruits[1].transform.position = Library.player.transform.position;
+        Play.Frames(2);
+        Library.player.rigidbody.position += new Vector2(100, 0);
+        Play.Frames(3);
+        Assert.True(fruits[1]);
 
         Library.player.meatEater = true;
         Library.player.rigidbody.position = fruits[0].transform.position;
