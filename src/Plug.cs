@@ -32,19 +32,24 @@ public class Plug : MonoBehaviour
     }
     IEnumerator CheckingInterstital(InterstitialAd interstitial)
     {
-        // Polls every frame until the ad has loaded; if it never loads, this coroutine never ends
-        // and nothing is shown.
-        yield return new WaitWhile(() => !interstitial.IsLoaded());
-        interstitial.Show();
+        // Polls every frame until the ad has loaded or failed to load; a failed one is not shown.
+        bool failed = false;
+        interstitial.OnAdFailedToLoad += (sender, args) => failed = true;
+        yield return new WaitWhile(() => !interstitial.IsLoaded() && !failed);
+        if (!failed) interstitial.Show();
         interstitial.Destroy();
     }
     public void RewardVideo()
     {
         if (Application.internetReachability == NetworkReachability.NotReachable) return;
 
-        // The rewarded ad is a shared instance, so each call adds the handlers again and they fire
-        // once per earlier call.
+        // The rewarded ad is a shared instance, so the handlers of an earlier call come off before
+        // they are added again.
         RewardBasedVideoAd reward = RewardBasedVideoAd.Instance;
+        reward.OnAdOpening -= HandleOnAdOpened;
+        reward.OnAdClosed -= HandleOnAdClosed;
+        reward.OnAdRewarded -= HandleOnAdRewarded;
+        reward.OnAdFailedToLoad -= HandleOnAdFailedToLoad;
         reward.OnAdOpening += HandleOnAdOpened;
         reward.OnAdClosed += HandleOnAdClosed;
         reward.OnAdRewarded += HandleOnAdRewarded;

@@ -17,10 +17,11 @@ public class AdRequest
     }
 }
 
+#pragma warning disable CS0067
 public class InterstitialAd
 {
     bool loaded;
-    public event EventHandler<EventArgs> OnAdOpening, OnAdClosed;
+    public event EventHandler<EventArgs> OnAdOpening, OnAdClosed, OnAdFailedToLoad;
     public InterstitialAd(string adUnitId) { }
     public void LoadAd(AdRequest request) => loaded = true;
     public bool IsLoaded() => loaded;
@@ -36,7 +37,6 @@ public class InterstitialAd
 }
 
 // One shared instance, so handlers added on each use stay attached. Loading never fails.
-#pragma warning disable CS0067
 public class RewardBasedVideoAd
 {
     bool loaded;

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using Script.Map;
 using UnityEngine;
 using Xunit;
 
@@ -21,5 +23,23 @@ public class MapTests
         Assert.False(Map.IsEmpty(cell, GridType.Terrain));
         Assert.False(Map.IsEmpty(cell, GridType.Soil));
         Assert.False(Map.IsEmpty(new Vector3(-2, 0), GridType.Terrain));
+    }
+
+    [Fact]
+    public void FruitTreesGoToNoNearlyFullBlock()
+    {
+        // 2x2 blocks of 16 cells, none with fruit; block 0,0 is all water, so no tree fits there.
+        var generator = new MapGenerator { width = 32, height = 32 };
+        var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+        typeof(MapGenerator).GetField("environmentTypes", flags).SetValue(generator, new int[32, 32]);
+        typeof(MapGenerator).GetField("array", flags).SetValue(generator, new[,] { { 256, 0 }, { 0, 0 } });
+        MethodInfo getFreeSurface = typeof(MapGenerator).GetMethod("GetFreeSurface", flags);
+        Type isPlaceOccupied = typeof(MapGenerator).GetNestedType("IsPlaceOccupied", BindingFlags.NonPublic);
+        object[] args = { 16, 0, 0, Delegate.CreateDelegate(isPlaceOccupied, generator, "IsFoodOccupied"), 0 };
+        for (int i = 0; i < 50; i++)
+        {
+            getFreeSurface.Invoke(generator, args);
+            Assert.NotEqual((0, 0), ((int)args[1], (int)args[2]));
+        }
     }
 }

@@ -196,7 +196,7 @@ namespace Script.Map
                 x = Random.Range(0, blockHeight);
                 y = Random.Range(0, blockWidth);
 
-                if (grid[x, y] <= min)
+                if (grid[x, y] <= min && (ar == null || ar[x, y] < blockFullValue))
                     break;
                 
                 if(attempt >= 10000)
@@ -815,7 +815,7 @@ namespace Script.Map
 
                 var r = value % 2;
                 var idx = -1;
-                for (var i = -r; i <= r; i+= 1+r)
+                for (var i = -r; i <= r && result[x * height + y] - 2 == value; i+= 1+r)
                 for (var j = Mathf.Abs(i) - 1; j <= 1; j+=2)
                 {
                     var val = result[(x + i) * height + y + j] - 2;
