@@ -28,7 +28,7 @@ public class MapTests
     [Fact]
     public void FruitTreesGoToNoNearlyFullBlock()
     {
-        // 2x2 blocks of 16 cells, none with fruit; block 0,0 is all water, so no tree fits there.
+        // 2x2 blocks of 16 cells, none with fruit; block 0,0 is fully occupied, so no tree fits there.
         var generator = new MapGenerator { width = 32, height = 32 };
         var flags = BindingFlags.NonPublic | BindingFlags.Instance;
         typeof(MapGenerator).GetField("environmentTypes", flags).SetValue(generator, new int[32, 32]);
