@@ -177,15 +177,15 @@ namespace Script.Map
         /// </summary>
         void GetFreeSurface(int blockSize, out int x, out int y, IsPlaceOccupied operation, int size = 0)
         {
-            GetBlocksSize(blockSize, out var blockWidth, out var blockHeight);
+            GetBlocksSize(blockSize, out var blockHeight, out var blockWidth);
             
             var grid = GetOccupationInfo(blockSize, operation, size);
 
             var ar = array;
             var min = int.MaxValue;
             int blockFullValue = (int)(blockSize * blockSize * .8f);
-            for (var i = 0; i < blockHeight; i++)
-            for (var j = 0; j < blockWidth; j++)
+            for (var i = 0; i < blockWidth; i++)
+            for (var j = 0; j < blockHeight; j++)
                 if (ar == null || ar[i, j] < blockFullValue)
                     min = Mathf.Min(min, grid[i, j]);
 
@@ -193,8 +193,8 @@ namespace Script.Map
             int attempt;
             for (attempt = 0; ; attempt++)
             {
-                x = Random.Range(0, blockHeight);
-                y = Random.Range(0, blockWidth);
+                x = Random.Range(0, blockWidth);
+                y = Random.Range(0, blockHeight);
 
                 if (grid[x, y] <= min && (ar == null || ar[x, y] < blockFullValue))
                     break;
@@ -213,9 +213,9 @@ namespace Script.Map
         /// </summary>
         int[,] GetOccupationInfo(int blockSize, IsPlaceOccupied operation, int size = 0)
         {
-            GetBlocksSize(blockSize, out var blockWidth, out var blockHeight);
+            GetBlocksSize(blockSize, out var blockHeight, out var blockWidth);
 
-            var result = new int[blockHeight, blockWidth];
+            var result = new int[blockWidth, blockHeight];
             
             for (var i = 0; i < width; i++)
             for (var j = 0; j < height; j++)
@@ -315,7 +315,7 @@ namespace Script.Map
         
         private void CreateFruitTrees()
         {
-            int blockHeight, blockWidth;
+            int blockX, blockY;
 
             var amountOfFruitTrees = Roslina.ilosc;
             int blockSize = Roslina.rozmiarBloku;
@@ -325,13 +325,13 @@ namespace Script.Map
             while (amountOfFruitTrees-- > 0)
             {
                 // Block choice favours the fewest fruit, spreading the trees across the map.
-                GetFreeSurface(blockSize, out blockHeight, out blockWidth, IsFoodOccupied);
+                GetFreeSurface(blockSize, out blockX, out blockY, IsFoodOccupied);
 
                 int x, y;
                 do
                 {
-                    x = Random.Range(blockHeight * blockSize, (blockHeight + 1) * blockSize);
-                    y = Random.Range(blockWidth * blockSize, (blockWidth + 1) * blockSize);
+                    x = Random.Range(blockX * blockSize, (blockX + 1) * blockSize);
+                    y = Random.Range(blockY * blockSize, (blockY + 1) * blockSize);
                 } while (IsEnvironmentOccupied(x, y).ToBool());
                 
                 SetEnvironmentType(x, y, 2 + Random.Range(0, land.food.Length), 0);
@@ -378,19 +378,19 @@ namespace Script.Map
         
         private void CreateMountainRanges()
         {
-            int blockHeight, blockWidth;
+            int blockX, blockY;
             int mountainSize = 3;
             var amountOfRanges = PasmoGorskie.ilosc;
             int blockSize = PasmoGorskie.rozmiarBloku;
             while (amountOfRanges-- > 0)
             {                
-                GetFreeSurface(blockSize, out blockHeight, out blockWidth, IsEnvironmentOccupied, mountainSize);
+                GetFreeSurface(blockSize, out blockX, out blockY, IsEnvironmentOccupied, mountainSize);
                 
                 int x, y;
                 do
                 {
-                    x = Random.Range(blockHeight * blockSize, (blockHeight+1) * blockSize);
-                    y = Random.Range(blockWidth * blockSize, (blockWidth+1) * blockSize);
+                    x = Random.Range(blockX * blockSize, (blockX+1) * blockSize);
+                    y = Random.Range(blockY * blockSize, (blockY+1) * blockSize);
                 } while (IsEnvironmentOccupied(x, y, mountainSize).ToBool());
                 
                 CreateMountainRange(x, y, mountainSize);
@@ -678,16 +678,16 @@ namespace Script.Map
         /// </summary>
         void CreateLakes()
         {
-            int blockHeight, blockWidth;
+            int blockX, blockY;
             var amountOfLakes = Jezioro.ilosc;
             int blockSize = Jezioro.rozmiarBloku;
             for (int i = 0; i < amountOfLakes; i++)
             {
-                GetFreeSurface(blockSize, out blockHeight, out blockWidth, IsGroundOccupied);
+                GetFreeSurface(blockSize, out blockX, out blockY, IsGroundOccupied);
                 
                 // The pre-increment makes the exclusive upper bound the end of the chosen block.
-                int x = Random.Range(blockHeight * blockSize, ++blockHeight * blockSize);
-                int y = Random.Range(blockWidth * blockSize, ++blockWidth * blockSize);
+                int x = Random.Range(blockX * blockSize, ++blockX * blockSize);
+                int y = Random.Range(blockY * blockSize, ++blockY * blockSize);
                 
                 CreateLake(x, y);
             }
@@ -937,14 +937,14 @@ namespace Script.Map
         /// </summary>
         void SetPlayerPosition()
         {
-            int blockHeight, blockWidth;
+            int blockX, blockY;
             var blockSize = 8;
-            GetFreeSurface(blockSize, out blockHeight, out blockWidth,IsEnvironmentOccupied, 4);
+            GetFreeSurface(blockSize, out blockX, out blockY,IsEnvironmentOccupied, 4);
 
             do
             {
-                playerPositionX = Random.Range(blockHeight * blockSize, (blockHeight + 1) * blockSize);
-                playerPositionY = Random.Range(blockWidth * blockSize, (blockWidth + 1) * blockSize);
+                playerPositionX = Random.Range(blockX * blockSize, (blockX + 1) * blockSize);
+                playerPositionY = Random.Range(blockY * blockSize, (blockY + 1) * blockSize);
             } while(IsEnvironmentOccupied(playerPositionX, playerPositionY, 4).ToBool());    
         }
     }
