@@ -179,15 +179,14 @@ namespace Script.Map
         {
             GetBlocksSize(blockSize, out var blockHeight, out var blockWidth);
             
-            var grid = GetOccupationInfo(blockSize, operation, size);
+            var occupation = GetOccupationInfo(blockSize, operation, size);
 
-            var ar = array;
             var min = int.MaxValue;
             int blockFullValue = (int)(blockSize * blockSize * .8f);
             for (var i = 0; i < blockWidth; i++)
             for (var j = 0; j < blockHeight; j++)
-                if (ar == null || ar[i, j] < blockFullValue)
-                    min = Mathf.Min(min, grid[i, j]);
+                if (array == null || array[i, j] < blockFullValue)
+                    min = Mathf.Min(min, occupation[i, j]);
 
 
             int attempt;
@@ -196,7 +195,7 @@ namespace Script.Map
                 x = Random.Range(0, blockWidth);
                 y = Random.Range(0, blockHeight);
 
-                if (grid[x, y] <= min && (ar == null || ar[x, y] < blockFullValue))
+                if (occupation[x, y] <= min && (array == null || array[x, y] < blockFullValue))
                     break;
                 
                 if(attempt >= 10000)
@@ -204,7 +203,7 @@ namespace Script.Map
             }
             
             if(attempt >= 10000)
-                Debug.Log("!!!!!!!!!!!!!!!!!!\t\t" + min + "\t\t" + (ar == null));
+                Debug.Log("!!!!!!!!!!!!!!!!!!\t\t" + min + "\t\t" + (array == null));
         }
 
         /// <summary>
@@ -292,14 +291,14 @@ namespace Script.Map
             int idx = 2 + land.food.Length;
             
             int blockSize = Dekoracja.rozmiarBloku;
-            var grid = GetOccupationInfo(blockSize, IsEnvironmentOccupied);
+            var occupation = GetOccupationInfo(blockSize, IsEnvironmentOccupied);
             // 4*4*0.07 floors to 1 and block counts start at their blocked cells, so only blocks
             // with no blocked cell get a decoration.
             var maxObjectsPerBlock = Mathf.FloorToInt(blockSize * blockSize * Dekoracja.procentPokryciaBloku);
 
-            for (var i = 0; i < grid.GetLength(0); i++)
-            for (var j = 0; j < grid.GetLength(1); j++)
-                while (grid[i, j]++ < maxObjectsPerBlock)
+            for (var i = 0; i < occupation.GetLength(0); i++)
+            for (var j = 0; j < occupation.GetLength(1); j++)
+                while (occupation[i, j]++ < maxObjectsPerBlock)
                 {
                     int x, y;
                     
@@ -696,23 +695,23 @@ namespace Script.Map
         /// <summary>
         /// Alternates a main-axis step of wayOut with a sideways step of ±1, painting a 2x2 brush
         /// (offsets -1 and 0) after each, and stops once the river leaves the map. A main step may
-        /// reverse only when pra is set, every second main step, with even odds, so on average the
-        /// river moves forward and reaches an edge.
+        /// reverse only when mayTurnBack is set, every second main step, with even odds, so on
+        /// average the river moves forward and reaches an edge.
         /// </summary>
         void CreateRiver(int x, int y, int wayOut, bool yIsExit)
         {
-            var idx = Main.RandomBool();
+            var mainStep = Main.RandomBool();
             int cur = 0;
             int prev = 0;
-            bool pra = false;
+            bool mayTurnBack = false;
             while (true)
             {
                 cur = Random.Range(Rzeka.minimalnaDlugoscOdcinka, Rzeka.maksymalnaDlugoscOdcinka);
 
-                if (idx)
+                if (mainStep)
                 {   
                     var r = wayOut;
-                    if (pra && Main.RandomBool())
+                    if (mayTurnBack && Main.RandomBool())
                     {
                         cur = Random.Range(0, prev-1);
                         r *= -1;
@@ -723,7 +722,7 @@ namespace Script.Map
                     else
                         x += r;
 
-                    pra = !pra;
+                    mayTurnBack = !mayTurnBack;
                     prev = cur;
                 }
                 else
@@ -743,7 +742,7 @@ namespace Script.Map
                     if (!IsOutOfRange(x + i, y + j))
                         groundTypes[x + i, y + j] = 1;
 
-                idx = !idx;
+                mainStep = !mainStep;
             }
         }
 
@@ -856,7 +855,6 @@ namespace Script.Map
             else
             {
                 var idx = -1;
-                var value = 0;
                 for (var i = -1; i <= 1; i++)
                 for (var j = -1; j <= 1; j++)
                 {
@@ -865,11 +863,10 @@ namespace Script.Map
                         continue;
 
                     terrainNeighborhood |= 1 << idx;
-                    value++;
                 }
 
-                bool isPath = true;
-                int largestID1 = 0, largestID2 = 0, diffID, diff = 33;
+                bool noMatch = true;
+                int matchRow = 0, matchColumn = 0, diffID, diff = 33;
                 if (terrainNeighborhood != 511)
                 {
                     var comb = zawartosc == 1 ? combinationW : combination;
@@ -883,15 +880,15 @@ namespace Script.Map
                             if (diffID < diff)
                             {
                                 diff = diffID;
-                                largestID1 = i;
-                                largestID2 = j;
-                                isPath = false;
+                                matchRow = i;
+                                matchColumn = j;
+                                noMatch = false;
                             }
                         }
 
                     // With no pattern, or water matching only column 0, the whole 3x3 becomes
                     // ground and stops blocking placement.
-                    if (isPath || (largestID2 == 0 && zawartosc == 1))
+                    if (noMatch || (matchColumn == 0 && zawartosc == 1))
                     {
                         for (var i = -1; i <= 1; i++)
                         for (var j = -1; j <= 1; j++)
@@ -910,8 +907,8 @@ namespace Script.Map
                 // Code = type*terrainAddition[type] + row + 4*column - 3 for columns above 0, e.g.
                 // water row 2 column 1: 1+2+4-3 = 4. Codes of 23 or more fall back to the base,
                 // e.g. dirt row 3 column 3: 14+3+12-3 = 26 becomes 14.
-                terrainNeighborhood = zawartosc * terrainAddition[zawartosc] + largestID1 +
-                                      largestID2 * 4 - (largestID2 != 0 ? 3 : 0);
+                terrainNeighborhood = zawartosc * terrainAddition[zawartosc] + matchRow +
+                                      matchColumn * 4 - (matchColumn != 0 ? 3 : 0);
 
                 if (terrainNeighborhood >= 23)
                     terrainNeighborhood = zawartosc * terrainAddition[zawartosc];
