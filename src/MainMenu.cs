@@ -55,9 +55,9 @@ public class MainMenu : MonoBehaviour
         else
             if (Input.GetMouseButtonUp(0))
             {
-                Transform pressedBar = choosen;
+                Transform pressed = choosen;
                 // A click counts only when press and release land on the same collider.
-                if (Catch() && choosen == pressedBar)
+                if (Catch() && choosen == pressed)
                     if (choosen.name == "Jajo") StartNewGame();
                     else
                         LoadGame();
