@@ -356,11 +356,11 @@ namespace Script.Map
             {
                 for (int i = -h; i <= h; i++)
                 {
-                    // Spacing of 3 equals the footprint width, so neighbouring mountains touch
+                    // Spacing by the footprint width (3) means neighbouring mountains touch
                     // without overlapping; blocked or off-map spots are skipped by
                     // SetEnvironmentType.
-                    int x = startX + j * 3;
-                    int y = startY + i * 3;
+                    int x = startX + j * mountainSize;
+                    int y = startY + i * mountainSize;
                     if (Random.value > chanceOfGap)
                         SetEnvironmentType(x, y, 1, mountainSize);
                 }
